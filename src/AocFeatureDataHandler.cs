@@ -162,10 +162,9 @@ internal class AocFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
         }
         else if (featureName == FeatureSet.Aoc.PwmCtrl)
         {
-            // Two kinds of model are written here. The period goes straight into CurrentData,
-            // while the pulse width and PWM state go into TempData like the other read results.
+            // The period, pulse width and PWM state go into TempData like the other read results.
             DataTable dt = Script.GetData(FeatureSet.Aoc.PwmPeriod);
-            CurrentData.PwmPeriod = dt.Rows[0].Field<int>(FeatureSet.Aoc.PwmPeriod);
+            TempData.PwmPeriod = dt.Rows[0].Field<int>(FeatureSet.Aoc.PwmPeriod);
 
             dt = Script.GetData(FeatureSet.Aoc.PwmPulseWidth);
             TempData.PwmWidth = dt.Rows[0].Field<int>(FeatureSet.Aoc.PwmPulseWidth);

@@ -172,14 +172,14 @@ internal abstract class AocFeatureScript : FeatureScript
     protected abstract void HandleStatusMessage(CommunicationMessage message);
 
     /// <summary>
-    /// Handles the Read Aoc.Enabled command response from the target.
+    /// Handles the Aoc.Value response from the target.
     /// </summary>
     /// <param name="message">The CommunicationMessage returned from the target.</param>
-    protected abstract void OnReceiveReadAocEnabledMessage(CommunicationMessage message);
+    protected abstract void HandleValueMessage(CommunicationMessage message);
 
     /// <summary>
-    /// Handles the Write Aoc.Control command response from the target.
+    /// Handles the AOC PWM state response from the target.
     /// </summary>
     /// <param name="message">The CommunicationMessage returned from the target.</param>
-    protected abstract void OnReceiveWritePwmControlMessage(CommunicationMessage message);
+    protected abstract void HandlePwmStateMessage(CommunicationMessage message);
 }

@@ -12,6 +12,11 @@ using Utility;
 
 class AocPwmHandler : AocFeatureScript
 {
+    /// <summary>
+    /// Carries the result of the first enabled read over to the handler of the second read.
+    /// </summary>
+    private bool _enabledValue = false;
+
     public AocPwmHandler(ICommunicationManager commManager)
         : base(commManager, null)
     {
@@ -64,7 +69,7 @@ class AocPwmHandler : AocFeatureScript
         LockMemoryBank((ushort)ResourceTables.GetIntEntry(7), node);
     }
 
-    protected override void WritePwmPeriod(int value, NetworkNode node)
+    protected override void WriteValue(int value, NetworkNode node)
     {
         byte[] bufferWithChangedValues = null;
         bufferWithChangedValues = BitConverter.GetBytes(Convert.ToUInt16(value));
@@ -129,7 +134,7 @@ class AocPwmHandler : AocFeatureScript
         LockMemoryBank((ushort)ResourceTables.GetIntEntry(6), node);
     }
 
-    protected override void HandleAocMessage(CommunicationMessage message)
+    protected override void HandleStatusMessage(CommunicationMessage message)
     {
         if (message.DC == ResourceTables.GetIntEntry(7) && message.Addr == ResourceTables.GetIntEntry(8))
         {

@@ -34,5 +34,21 @@ namespace FeatureAoc
          // subscribed again.
          InvokeViewModelChanged(ResourceTables.GetIntEntry(1) != 0);
       }
+
+      private void SubscribeEvents()
+      {
+         AocValue.ValueChanged += OnAocValueChanged;
+      }
+
+      private void UnsubscribeEvents()
+      {
+         AocValue.ValueChanged -= OnAocValueChanged;
+      }
+
+      private void OnAocValueChanged(object sender, EventArgs e)
+      {
+         // Each edit of the AOC value notifies the host.
+         InvokeViewModelChanged(true);
+      }
    }
 }

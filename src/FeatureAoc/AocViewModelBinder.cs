@@ -52,7 +52,7 @@ namespace FeatureAoc
             AocDefaultMode actualAocMode = AocDefaultMode.AocAsDefault;
             // Starts from the model's current choice mapped to the device enum, so a device that
             // reports no enabling mode keeps that choice.
-            AocEnablingMode actualEnablingMode = model.EnablingMode == AocViewModelData.AocEnablingMode.AocEnabled ? AocEnablingMode.AocEnabled : AocEnablingMode.AocNotEnabled;
+            AocEnablingMode actualEnablingMode = model.EnablingMode == AocViewModelData.AocEnablingMode.Enable ? AocEnablingMode.AocEnabled : AocEnablingMode.AocNotEnabled;
 
             if(properties != null)
             {
@@ -166,10 +166,10 @@ namespace FeatureAoc
             switch(enablingMode)
             {
                 case AocEnablingMode.AocEnabledWithPwmDisabled:
-                    return AocViewModelData.AocEnablingMode.AocNotEnabled;
+                    return AocViewModelData.AocEnablingMode.ExternalRSet;
                 case AocEnablingMode.AocNotEnabled:
                 case AocEnablingMode.AocEnabled:
-                    return AocViewModelData.AocEnablingMode.AocEnabled;
+                    return AocViewModelData.AocEnablingMode.Enable;
                 default:
                     throw new ArgumentException(Strings.LocalizedTextTwo);
             }
@@ -206,9 +206,9 @@ namespace FeatureAoc
             switch(defaultMode)
             {
                 case AocDefaultMode.AocAsDefaultOffsetZero:
-                    return AocViewModelData.AocDefaultMode.AocAsDefaultOffsetZero;
+                    return AocViewModelData.AocDefaultMode.FixedValue;
                 case AocDefaultMode.AocAsDefault:
-                    return AocViewModelData.AocDefaultMode.AocAsDefault;
+                    return AocViewModelData.AocDefaultMode.MinimumValue;
                 default:
                     throw new ArgumentException(Strings.LocalizedTextOne);
             }

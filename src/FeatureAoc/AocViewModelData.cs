@@ -1,15 +1,8 @@
 using System;
 using System.Collections.Generic;
-using FeatureGenerics.Command.Implements;
-using FeatureGenerics.Command.Interfaces;
-using FeatureGenerics.Controller.Core;
-using FeatureGenerics.FeatureGenericsDataBaseHelper;
-using FeatureGenerics.FeatureGenericsDataBaseHelper.Entities;
 using FeatureGenerics.ViewModel;
-using FeatureGenerics.Validator;
 using System.Linq;
 using FeatureGenerics;
-using FeatureGenerics.Controller.Implements;
 
 namespace FeatureAoc
 {
