@@ -1,5 +1,6 @@
 // Stand-in for the host SDK's device layer (DeviceLayerInterface): the device properties the AOC
-// plug-in binds its view model to, and a plain class the host fills from its device catalogue.
+// plug-in binds its view model to, a plain class the host fills from its device catalogue, and a
+// catalogue of one device.
 namespace DeviceLayerInterface
 {
     using DeviceLayerInterface.FeatureProperties;
@@ -57,6 +58,35 @@ namespace DeviceLayerInterface
         public int? AocPwmPulseWidthPoint3 { get; set; }
 
         public int? AocPwmPulseWidthPoint4 { get; set; }
+    }
+
+    /// <summary>
+    /// The host's device catalogue; this stand-in holds one AOC device with PWM control.
+    /// </summary>
+    public static class DeviceCatalogue
+    {
+        /// <summary>
+        /// A fresh copy of the AOC device's properties: limits and a four-point current/pulse-width curve.
+        /// </summary>
+        public static DeviceProperties AocPwmDevice()
+        {
+            return new DeviceProperties
+            {
+                AocMinCurrent = 300,
+                AocMaxCurrent = 1200,
+                AocEnablingMode = AocEnablingMode.AocEnabled,
+                AocDefaultMode = AocDefaultMode.AocAsDefault,
+                AocPwmNumberOfPoints = 4,
+                AocPwmCurrentPoint1 = 300,
+                AocPwmCurrentPoint2 = 500,
+                AocPwmCurrentPoint3 = 800,
+                AocPwmCurrentPoint4 = 1200,
+                AocPwmPulseWidthPoint1 = 1000,
+                AocPwmPulseWidthPoint2 = 1800,
+                AocPwmPulseWidthPoint3 = 2600,
+                AocPwmPulseWidthPoint4 = 4000
+            };
+        }
     }
 }
 

@@ -14,26 +14,6 @@ using NetworkLayout;
 
 internal static class Program
 {
-    /// <summary>
-    /// The stand-in catalogue's AOC device: limits and a four-point current/pulse-width curve.
-    /// </summary>
-    private static readonly DeviceProperties Properties = new DeviceProperties
-    {
-        AocMinCurrent = 300,
-        AocMaxCurrent = 1200,
-        AocEnablingMode = AocEnablingMode.AocEnabled,
-        AocDefaultMode = AocDefaultMode.AocAsDefault,
-        AocPwmNumberOfPoints = 4,
-        AocPwmCurrentPoint1 = 300,
-        AocPwmCurrentPoint2 = 500,
-        AocPwmCurrentPoint3 = 800,
-        AocPwmCurrentPoint4 = 1200,
-        AocPwmPulseWidthPoint1 = 1000,
-        AocPwmPulseWidthPoint2 = 1800,
-        AocPwmPulseWidthPoint3 = 2600,
-        AocPwmPulseWidthPoint4 = 4000
-    };
-
     private static int Main(string[] args)
     {
         string scriptId = args[0];
@@ -85,7 +65,7 @@ internal static class Program
     private static AocViewModelData NewModel(IFeaturePlugin plugin, int version)
     {
         FeatureViewModel model = plugin.GetViewModel(version);
-        plugin.InitializeViewModel(Properties, model);
+        plugin.InitializeViewModel(DeviceCatalogue.AocPwmDevice(), model);
         return (AocViewModelData)model;
     }
 
