@@ -16,11 +16,16 @@ public class ScriptTests
         _device = new StandInDevice(_node);
     }
 
+    public static TheoryData<string> ScriptIds => new TheoryData<string>
+    {
+        PluginRegistry.ReadFromDeviceScriptId,
+        PluginRegistry.ValidateDataScriptId,
+        PluginRegistry.SaveToParameterMemoryScriptId,
+        PluginRegistry.WriteToDeviceScriptId
+    };
+
     [Theory]
-    [InlineData(PluginRegistry.ReadFromDeviceScriptId)]
-    [InlineData(PluginRegistry.ValidateDataScriptId)]
-    [InlineData(PluginRegistry.SaveToParameterMemoryScriptId)]
-    [InlineData(PluginRegistry.WriteToDeviceScriptId)]
+    [MemberData(nameof(ScriptIds))]
     public void WrittenValuesReadBack(string scriptId)
     {
         int version = Host.Version(scriptId);
@@ -44,10 +49,7 @@ public class ScriptTests
     }
 
     [Theory]
-    [InlineData(PluginRegistry.ReadFromDeviceScriptId)]
-    [InlineData(PluginRegistry.ValidateDataScriptId)]
-    [InlineData(PluginRegistry.SaveToParameterMemoryScriptId)]
-    [InlineData(PluginRegistry.WriteToDeviceScriptId)]
+    [MemberData(nameof(ScriptIds))]
     public void DisablingReadsBackAsDisabled(string scriptId)
     {
         int version = Host.Version(scriptId);
