@@ -26,8 +26,8 @@ namespace FeatureGenerics.DataHandler
         public FeatureViewModel Model { get; }
 
         /// <summary>
-        /// Where a read gathers its results: a clone of the model taken when the read's replies came,
-        /// copied into the model once they are handled.
+        /// Where a read gathers its results: a clone of the model taken when the read starts, copied
+        /// into the model when it ends.
         /// </summary>
         public FeatureViewModel TempModel { get; private set; }
 
@@ -55,6 +55,7 @@ namespace FeatureGenerics.DataHandler
         /// </summary>
         protected void ExecuteReadWriteFunction(Action action, string featureName)
         {
+            FeatureViewModel atStart = (FeatureViewModel)Model.Clone();
             action();
 
             (ReadWriteStatus status, bool isRead) = Script.GetOutcome(featureName);
@@ -66,7 +67,7 @@ namespace FeatureGenerics.DataHandler
 
             if (isRead)
             {
-                TempModel = (FeatureViewModel)Model.Clone();
+                TempModel = atStart;
                 HandleFeatureDataReceived(featureName);
                 Model.Copy(TempModel);
             }
