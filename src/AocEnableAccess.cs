@@ -81,7 +81,13 @@ class AocEnableAccess : AocStatusScript
       {
          if (message.Addr == ResourceTables.GetIntEntry(9))
          {
-            int messageValue = BitConverter.ToUInt16(message.Data, ResourceTables.GetIntEntry(1));
+            // NOTE: Convert to 2 byte value (Data is in form byte, byte)
+            byte[] data = message.Data;
+
+            if (BitConverter.IsLittleEndian)
+               Array.Reverse(data);
+
+            int messageValue = BitConverter.ToUInt16(data, ResourceTables.GetIntEntry(1));
 
             // When the cached flag is set, the second reply is reported from a table entry rather
             // than from its own word.

@@ -146,7 +146,13 @@ class AocPwmHandler : AocFeatureScript
 
         if (message.DC == ResourceTables.GetIntEntry(7) && message.Addr == ResourceTables.GetIntEntry(9))     // checking for valid message
         {
-            int aOCHzValue = BitConverter.ToUInt16(message.Data, 0);
+            byte[] readBytes = message.Data;
+            if (BitConverter.IsLittleEndian)       // covert data from Big -> Litte because DAC uses BigEndian, while PC uses LittleEndian
+            {
+                Array.Reverse(readBytes);
+            }
+
+            int aOCHzValue = BitConverter.ToUInt16(readBytes, 0);
             // Both conditions must hold: the stored flag is set and the frequency does not equal
             // entry 2. This row is only added when the second read's response arrives.
             bool enabled = _enabledValue && aOCHzValue != ResourceTables.GetIntEntry(2);
@@ -196,8 +202,7 @@ class AocPwmHandler : AocFeatureScript
         // width excludes them.
         pwmWidthTemp[1] = (byte)(pwmWidthTemp[1] & ResourceTables.GetIntEntry(11));
 
-        // ToInt16 is signed, so periods of 0x8000 and above are published as negative values.
-        FeatureData[FeatureSet.Aoc.PwmPeriod].Rows.Add((object)BitConverter.ToInt16(periodTemp, 0));
+        FeatureData[FeatureSet.Aoc.PwmPeriod].Rows.Add((object)BitConverter.ToUInt16(periodTemp, 0));
         FeatureData[FeatureSet.Aoc.PwmPulseWidth].Rows.Add((object)BitConverter.ToInt16(pwmWidthTemp, 0));
         FeatureData[FeatureSet.Aoc.PwmEnabled].Rows.Add((object)pwmEnabled);
     }

@@ -165,10 +165,11 @@ namespace FeatureAoc
             // here throw.
             switch(enablingMode)
             {
-                case AocEnablingMode.AocEnabledWithPwmDisabled:
-                    return AocViewModelData.AocEnablingMode.ExternalRSet;
                 case AocEnablingMode.AocNotEnabled:
+                    return AocViewModelData.AocEnablingMode.ExternalRSet;
+                case AocEnablingMode.AocEnabledWithPwmDisabled:
                 case AocEnablingMode.AocEnabled:
+                case AocEnablingMode.AocEnabledFailedGps:
                     return AocViewModelData.AocEnablingMode.Enable;
                 default:
                     throw new ArgumentException(Strings.LocalizedTextTwo);
@@ -185,6 +186,7 @@ namespace FeatureAoc
             // Only the listed device values are accepted; any other value throws.
             switch(enablingMode)
             {
+                case AocEnablingMode.AocNotEnabled:
                 case AocEnablingMode.AocEnabledWithPwmDisabled:
                     return false;
                 case AocEnablingMode.AocEnabled:

@@ -243,10 +243,10 @@ namespace FeatureAoc
             // index 0.
             var indexOfCloseBelowAocValue = AocValues.FindIndex(x => x == closeBelowAocValue) > 0 ? AocValues.FindIndex(x => x == closeBelowAocValue) : 0;
 
-            // When no point lies above the current value, FirstOrDefault yields 0, FindIndex finds
-            // no match or index 0, and the last entry of the whole list is used, not the last of
-            // the first NumberOfPoints.
-            var indexOfCloseAboveAocValue = (AocValues.FindIndex(x => x == closeAboveAocValue) > 0) ? AocValues.FindIndex(x => x == closeAboveAocValue) : AocValues.Count - 1;
+            // When no point lies above the current value, the last entry of the whole list is used,
+            // not the last of the first NumberOfPoints. A value below the first point takes index 0
+            // on both sides, so the width is clamped to the first point's width.
+            var indexOfCloseAboveAocValue = AocValues.Take(NumberOfPoints).Any(x => x > AocValue.Value) ? AocValues.FindIndex(x => x == closeAboveAocValue) : AocValues.Count - 1;
 
             var below = PwmWidthValues[indexOfCloseBelowAocValue];
             var above = PwmWidthValues[indexOfCloseAboveAocValue];

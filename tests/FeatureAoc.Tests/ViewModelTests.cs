@@ -41,12 +41,27 @@ public class ViewModelTests
         Assert.Equal(new List<int> { 300, 800, 1100 }, model.AocValues);
         Assert.Equal(new List<int> { 1000, 2600, 4000 }, model.PwmWidthValues);
         Assert.Equal((300, 1100), Limits(model));
-        Assert.Equal(AocViewModelData.AocEnablingMode.ExternalRSet, model.EnablingMode);
+        Assert.Equal(AocViewModelData.AocEnablingMode.Enable, model.EnablingMode);
         Assert.Equal(AocViewModelData.AocDefaultMode.FixedValue, model.DefaultMode);
         Assert.False(model.HasEnabled);
         Assert.True(model.FeatureEnabled);
         Assert.Equal(400, model.AocValue.Value);
         Assert.True(model.ShowNtcOnLedSetWarning);
+    }
+
+    [Theory]
+    [InlineData(AocEnablingMode.AocNotEnabled, AocViewModelData.AocEnablingMode.ExternalRSet, false)]
+    [InlineData(AocEnablingMode.AocEnabledFailedGps, AocViewModelData.AocEnablingMode.Enable, true)]
+    public void EnablingModeOfTheDeviceIsBoundAndKeptWhenNoLongerReported(AocEnablingMode mode, AocViewModelData.AocEnablingMode expected, bool hasEnabled)
+    {
+        DeviceProperties properties = DeviceCatalogue.AocPwmDevice();
+        properties.AocEnablingMode = mode;
+        AocViewModelData model = Host.Model(1, properties);
+        Assert.Equal((expected, hasEnabled), (model.EnablingMode, model.HasEnabled));
+
+        properties.AocEnablingMode = null;
+        Host.Plugin.InitializeViewModel(properties, model);
+        Assert.Equal((expected, hasEnabled), (model.EnablingMode, model.HasEnabled));
     }
 
     [Fact]
@@ -56,12 +71,6 @@ public class ViewModelTests
         Assert.Throws<InvalidCastException>(() => Host.Plugin.InitializeViewModel(DeviceCatalogue.AocPwmDevice(), new OtherViewModel()));
 
         DeviceProperties properties = DeviceCatalogue.AocPwmDevice();
-        properties.AocEnablingMode = AocEnablingMode.AocNotEnabled;
-        Assert.Throws<ArgumentException>(() => Host.Model(1, properties));
-        properties.AocEnablingMode = AocEnablingMode.AocEnabledFailedGps;
-        Assert.Throws<ArgumentException>(() => Host.Model(1, properties));
-
-        properties = DeviceCatalogue.AocPwmDevice();
         properties.AocDefaultMode = (AocDefaultMode)9;
         Assert.Throws<ArgumentException>(() => Host.Model(1, properties));
     }
@@ -83,6 +92,7 @@ public class ViewModelTests
     [Theory]
     [InlineData(700, 2333)]
     [InlineData(1300, 4000)]
+    [InlineData(250, 1000)]
     public void WidthIsInterpolatedFromTheCurve(int value, int width)
     {
         Assert.Equal(width, Host.Model(3, true, value).PwmWidth);
