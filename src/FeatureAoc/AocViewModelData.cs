@@ -246,7 +246,7 @@ namespace FeatureAoc
             // When no point lies above the current value, the last entry of the whole list is used,
             // not the last of the first NumberOfPoints. A value below the first point takes index 0
             // on both sides, so the width is clamped to the first point's width.
-            var indexOfCloseAboveAocValue = AocValues.Take(NumberOfPoints).Any(x => x > AocValue.Value) ? AocValues.FindIndex(x => x == closeAboveAocValue) : AocValues.Count - 1;
+            var indexOfCloseAboveAocValue = closeAboveAocValue > AocValue.Value ? AocValues.FindIndex(x => x == closeAboveAocValue) : AocValues.Count - 1;
 
             var below = PwmWidthValues[indexOfCloseBelowAocValue];
             var above = PwmWidthValues[indexOfCloseAboveAocValue];
