@@ -36,7 +36,7 @@ class AocPwmHandler : AocFeatureScript
         // the second response publishes a result that depends on it.
         ReadMemoryBank((ushort)ResourceTables.GetIntEntry(7),
                        (byte)ResourceTables.GetIntEntry(8),
-                       (byte)1,                               // specifies no. of bytes to read on the above mentioned memory bank ID
+                       1,                                     // specifies no. of bytes to read on the above mentioned memory bank ID
                        HandleStatusMessage,                   // specifies the callback method which shall be invoked when the response is received
                        node);                                 // specifies the current network node
 
@@ -61,43 +61,39 @@ class AocPwmHandler : AocFeatureScript
     {
         const int BYTE_LENGTH = 1;
 
-        byte EnValue = (byte)(enabled ? ResourceTables.GetIntEntry(3) : 0);
+        byte enabledByte = (byte)(enabled ? ResourceTables.GetIntEntry(3) : 0);
 
         UnlockMemoryBank((ushort)ResourceTables.GetIntEntry(7), node);
 
-        WriteMemoryBank((ushort)ResourceTables.GetIntEntry(7), (byte)ResourceTables.GetIntEntry(8), (byte[])new byte[BYTE_LENGTH] { EnValue }, node);
+        WriteMemoryBank((ushort)ResourceTables.GetIntEntry(7), (byte)ResourceTables.GetIntEntry(8), new byte[BYTE_LENGTH] { enabledByte }, node);
         LockMemoryBank((ushort)ResourceTables.GetIntEntry(7), node);
     }
 
     protected override void WriteValue(int value, NetworkNode node)
     {
-        byte[] bufferWithChangedValues = null;
-        bufferWithChangedValues = BitConverter.GetBytes(Convert.ToUInt16(value));
-        byte[] pwmPeriod = bufferWithChangedValues;
+        byte[] valueBytes = BitConverter.GetBytes(Convert.ToUInt16(value));
 
-        // Bank 7 expects the period high byte first, so the bytes are reversed on little-endian
+        // Bank 7 expects the value's high byte first, so the bytes are reversed on little-endian
         // hosts. For example, 1000 (0x03E8) is written as 03 E8.
         if (BitConverter.IsLittleEndian)       // covert data from Litte -> Big because DAC uses BigEndian, while PC uses LittleEndian
         {
-            Array.Reverse(pwmPeriod);
+            Array.Reverse(valueBytes);
         }
 
         // Entry 3 sets the buffer length. Indexes 0 and 1 are written next, so it must be at least
         // 2.
-        byte[] defaultValues = new byte[ResourceTables.GetIntEntry(3)];
-        defaultValues[0] = pwmPeriod[0];     // fill array with newly calculated value
-        defaultValues[1] = pwmPeriod[1];
+        byte[] data = new byte[ResourceTables.GetIntEntry(3)];
+        data[0] = valueBytes[0];     // fill array with newly calculated value
+        data[1] = valueBytes[1];
 
         UnlockMemoryBank((ushort)ResourceTables.GetIntEntry(7), node);
-        WriteMemoryBank((ushort)ResourceTables.GetIntEntry(7), (byte)ResourceTables.GetIntEntry(9), (byte[])defaultValues, node);
+        WriteMemoryBank((ushort)ResourceTables.GetIntEntry(7), (byte)ResourceTables.GetIntEntry(9), data, node);
         LockMemoryBank((ushort)ResourceTables.GetIntEntry(7), node);
     }
 
     protected override void WritePwmControl(bool featureEnabled, int pwmWidthValue, NetworkNode node)
     {
-        byte[] bufferWithChangedValues = null;
-        bufferWithChangedValues = BitConverter.GetBytes(Convert.ToUInt16(ResourceTables.GetIntEntry(4)));
-        byte[] pwmPeriod = bufferWithChangedValues;
+        byte[] pwmPeriod = BitConverter.GetBytes(Convert.ToUInt16(ResourceTables.GetIntEntry(4)));
 
         // This reverses only on big-endian hosts, so bank 6 always gets the low byte first, e.g.
         // 1000 is written as E8 03. This is the opposite order to bank 7.
@@ -106,31 +102,29 @@ class AocPwmHandler : AocFeatureScript
             Array.Reverse(pwmPeriod);
         }
 
-        bufferWithChangedValues = null;
-        bufferWithChangedValues = BitConverter.GetBytes(Convert.ToUInt16(pwmWidthValue));
-        byte[] pwmWidth = bufferWithChangedValues;
+        byte[] pwmWidth = BitConverter.GetBytes(Convert.ToUInt16(pwmWidthValue));
 
         if (BitConverter.IsLittleEndian == false)
         {
             Array.Reverse(pwmWidth);
         }
 
-        byte[] defaultValues = new byte[ResourceTables.GetIntEntry(5)];
+        byte[] data = new byte[ResourceTables.GetIntEntry(5)];
 
-        defaultValues[0] = pwmPeriod[0];
-        defaultValues[1] = pwmPeriod[1];
-        defaultValues[ResourceTables.GetIntEntry(3)] = pwmWidth[0];
+        data[0] = pwmPeriod[0];
+        data[1] = pwmPeriod[1];
+        data[ResourceTables.GetIntEntry(3)] = pwmWidth[0];
 
         // The enable flag shares the high byte of the pulse width. Entry 12 sets the flag bits and
         // entry 11 clears them, so widths that use those bits lose them.
-        defaultValues[ResourceTables.GetIntEntry(10)] = featureEnabled ? (byte)(pwmWidth[1] | ResourceTables.GetIntEntry(12))
-                                                                       : (byte)(pwmWidth[1] & ResourceTables.GetIntEntry(11));
+        data[ResourceTables.GetIntEntry(10)] = featureEnabled ? (byte)(pwmWidth[1] | ResourceTables.GetIntEntry(12))
+                                                              : (byte)(pwmWidth[1] & ResourceTables.GetIntEntry(11));
 
         // Every write is wrapped in an unlock and a relock of the same bank. Writing without
         // unlocking first, or skipping the relock, would leave the bank in the wrong state.
         UnlockMemoryBank((ushort)ResourceTables.GetIntEntry(6), node);
 
-        WriteMemoryBank((ushort)ResourceTables.GetIntEntry(6), (byte)ResourceTables.GetIntEntry(5), (byte[])defaultValues, node);
+        WriteMemoryBank((ushort)ResourceTables.GetIntEntry(6), (byte)ResourceTables.GetIntEntry(5), data, node);
         LockMemoryBank((ushort)ResourceTables.GetIntEntry(6), node);
     }
 
@@ -152,12 +146,12 @@ class AocPwmHandler : AocFeatureScript
                 Array.Reverse(readBytes);
             }
 
-            int aOCHzValue = BitConverter.ToUInt16(readBytes, 0);
-            // Both conditions must hold: the stored flag is set and the frequency does not equal
+            int aocValue = BitConverter.ToUInt16(readBytes, 0);
+            // Both conditions must hold: the stored flag is set and the value does not equal
             // entry 2. This row is only added when the second read's response arrives.
-            bool enabled = _enabledValue && aOCHzValue != ResourceTables.GetIntEntry(2);
+            bool enabled = _enabledValue && aocValue != ResourceTables.GetIntEntry(2);
 
-            FeatureData[FeatureSet.Aoc.Enabled].Rows.Add((object)enabled);
+            FeatureData[FeatureSet.Aoc.Enabled].Rows.Add(enabled);
         }
     }
 
@@ -171,8 +165,8 @@ class AocPwmHandler : AocFeatureScript
             Array.Reverse(readBytes);
         }
 
-        int aOCHzValue = BitConverter.ToUInt16(readBytes, 0);
-        FeatureData[FeatureSet.Aoc.Value].Rows.Add((object)aOCHzValue);
+        int aocValue = BitConverter.ToUInt16(readBytes, 0);
+        FeatureData[FeatureSet.Aoc.Value].Rows.Add(aocValue);
     }
 
     protected override void HandlePwmStateMessage(CommunicationMessage message)
@@ -202,8 +196,8 @@ class AocPwmHandler : AocFeatureScript
         // width excludes them.
         pwmWidthTemp[1] = (byte)(pwmWidthTemp[1] & ResourceTables.GetIntEntry(11));
 
-        FeatureData[FeatureSet.Aoc.PwmPeriod].Rows.Add((object)BitConverter.ToUInt16(periodTemp, 0));
-        FeatureData[FeatureSet.Aoc.PwmPulseWidth].Rows.Add((object)BitConverter.ToInt16(pwmWidthTemp, 0));
-        FeatureData[FeatureSet.Aoc.PwmEnabled].Rows.Add((object)pwmEnabled);
+        FeatureData[FeatureSet.Aoc.PwmPeriod].Rows.Add(BitConverter.ToUInt16(periodTemp, 0));
+        FeatureData[FeatureSet.Aoc.PwmPulseWidth].Rows.Add(BitConverter.ToInt16(pwmWidthTemp, 0));
+        FeatureData[FeatureSet.Aoc.PwmEnabled].Rows.Add(pwmEnabled);
     }
 }
