@@ -103,10 +103,9 @@ namespace FeatureAoc
         /// <returns> The serialized data model.</returns>
         public override List<SerializedFeatureItemData> Serialize()
         {
-            SerializedFeatureItemData featureConfiguration = null;
             var data = new List<SerializedFeatureItemData>();
 
-            featureConfiguration =
+            var featureConfiguration =
                 new SerializedFeatureItemData(ReadableName, "", "", null);
 
             featureConfiguration.ItemValues.Add(new SerializedFeatureItemData(FeatureGenericStrings.ViewModel_Enabled,
@@ -206,9 +205,7 @@ namespace FeatureAoc
         /// </summary>
         public sealed override void InitializeParameterDictionary()
         {
-            var dict = new Dictionary<string, Parameter> { { AocParameters.AocValue, new Parameter<int>(AocParameters.AocValue, Strings.LocalizedTextOne) { Unit = FeatureGenericStrings.ViewModel_MilliAmpere } } };
-
-            Parameters = dict;
+            Parameters = new Dictionary<string, Parameter> { { AocParameters.AocValue, new Parameter<int>(AocParameters.AocValue, Strings.LocalizedTextOne) { Unit = FeatureGenericStrings.ViewModel_MilliAmpere } } };
         }
         #endregion
 
@@ -254,9 +251,7 @@ namespace FeatureAoc
             // use direct proportionality formula
             // (x - x0) / (x1 - x0) = (y - y0) / (y1 - y0) 
 
-            var calculatedWidth = ((AocValue.Value - closeBelowAocValue) * (above - below) / (closeAboveAocValue - closeBelowAocValue) + below);
-
-            return calculatedWidth;
+            return (AocValue.Value - closeBelowAocValue) * (above - below) / (closeAboveAocValue - closeBelowAocValue) + below;
         }
         #endregion
 
@@ -270,7 +265,7 @@ namespace FeatureAoc
 
         private void UpdateDefaultAocValue()
         {
-            var curAocValue = ((Parameter<int>)Parameters[AocParameters.AocValue]).Value;
+            var curAocValue = AocValue.Value;
             switch (DefaultMode)
             {
                 case AocDefaultMode.FixedValue:
@@ -279,11 +274,11 @@ namespace FeatureAoc
                     curAocValue = 400;
                     break;
                 case AocDefaultMode.MinimumValue:
-                    curAocValue = ((Parameter<int>)Parameters[AocParameters.AocValue]).Min;
+                    curAocValue = AocValue.Min;
                     break;
             }
 
-            ((Parameter<int>)Parameters[AocParameters.AocValue]).Value = curAocValue;
+            AocValue.Value = curAocValue;
         }
 
         /// <summary>
@@ -293,9 +288,9 @@ namespace FeatureAoc
         /// </summary>
         private void UpdateRanges()
         {
-            ((Parameter<int>)Parameters[AocParameters.AocValue]).Min = 300;
-            ((Parameter<int>)Parameters[AocParameters.AocValue]).Max = 1200;
-            ((Parameter<int>)Parameters[AocParameters.AocValue]).Value = 300;
+            AocValue.Min = 300;
+            AocValue.Max = 1200;
+            AocValue.Value = 300;
             PwmPeriod = FIXED_PWM_PERIOD;
         }
         #endregion
