@@ -82,11 +82,11 @@ internal class AocFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
 
         // AocPwmHandler reads the value and then the PWM state as two separate requests. Each one
         // raises its own HandleFeatureDataReceived call.
-        AocPwmHandler aocPwmScriptV1 = Script as AocPwmHandler;
-        if (aocPwmScriptV1 != null)
+        AocPwmHandler aocPwmHandler = Script as AocPwmHandler;
+        if (aocPwmHandler != null)
         {
-            ExecuteReadWriteFunction(() => aocPwmScriptV1.RequestValue(ReadNode), FeatureSet.Aoc.Value);
-            ExecuteReadWriteFunction(() => aocPwmScriptV1.RequestPwmState(ReadNode), FeatureSet.Aoc.PwmCtrl);
+            ExecuteReadWriteFunction(() => aocPwmHandler.RequestValue(ReadNode), FeatureSet.Aoc.Value);
+            ExecuteReadWriteFunction(() => aocPwmHandler.RequestPwmState(ReadNode), FeatureSet.Aoc.PwmCtrl);
         }
     }
 
@@ -125,13 +125,13 @@ internal class AocFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
             }
         }
 
-        AocPwmHandler aocPwmScriptV1 = Script as AocPwmHandler;
-        if (aocPwmScriptV1 != null)
+        AocPwmHandler aocPwmHandler = Script as AocPwmHandler;
+        if (aocPwmHandler != null)
         {
-            ExecuteReadWriteFunction(() => aocPwmScriptV1.SetValue(CurrentData.AocValue.Value, WriteNode), FeatureSet.Aoc.Value);
+            ExecuteReadWriteFunction(() => aocPwmHandler.SetValue(CurrentData.AocValue.Value, WriteNode), FeatureSet.Aoc.Value);
             // PWM control is sent with the feature's enabled flag and not with PwmEnabled.
             // SetFeatureData keeps the two equal on load.
-            ExecuteReadWriteFunction(() => aocPwmScriptV1.SetPwmControl(CurrentData.FeatureEnabled, CurrentData.PwmWidth, WriteNode), FeatureSet.Aoc.PwmCtrl);
+            ExecuteReadWriteFunction(() => aocPwmHandler.SetPwmControl(CurrentData.FeatureEnabled, CurrentData.PwmWidth, WriteNode), FeatureSet.Aoc.PwmCtrl);
         }
     }
 
@@ -158,7 +158,7 @@ internal class AocFeatureDataHandler : FeatureDataHandlerBase, IFileDataHandler
             {
                 return;
             }
-            TempData.AocValue.Value = dt.Rows[0].Field<int>(FeatureSet.Aoc.Value);
+            TempData.AocValue.Value = value;
         }
         else if (featureName == FeatureSet.Aoc.PwmCtrl)
         {

@@ -124,7 +124,7 @@ namespace FeatureAoc
             var aocValues = new List<int?> { properties.AocPwmCurrentPoint1, properties.AocPwmCurrentPoint2, properties.AocPwmCurrentPoint3, properties.AocPwmCurrentPoint4 };
             // Filtered separately from the currents, so the two lists can differ in length and
             // pair by index only when both have the same gaps.
-            var gen = new List<int?> { properties.AocPwmPulseWidthPoint1, properties.AocPwmPulseWidthPoint2, properties.AocPwmPulseWidthPoint3, properties.AocPwmPulseWidthPoint4 };
+            var pwmWidthValues = new List<int?> { properties.AocPwmPulseWidthPoint1, properties.AocPwmPulseWidthPoint2, properties.AocPwmPulseWidthPoint3, properties.AocPwmPulseWidthPoint4 };
 
             // Cleared first so binding the same model twice does not append duplicate points.
             model.AocValues.Clear();
@@ -137,7 +137,7 @@ namespace FeatureAoc
                 }
             }
 
-            foreach(var item in gen)
+            foreach(var item in pwmWidthValues)
             {
                 if(item != null)
                 {
